@@ -1,0 +1,8 @@
+namespace Homeless {
+    /// <summary>
+    /// Game screens; the declared order fixes each member's underlying value.
+    /// </summary>
+    enum state {
+        Load, Title, Play, SDG, Splash, Highscores, Advisory
+    }
+}
