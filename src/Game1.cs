@@ -1413,6 +1413,14 @@ namespace Homeless
             else if (Temp == 0) Sub_Total_Display += "0";
 
         }
+        void Highscores_Init()
+        {
+            for (int a = 0; a < Highscore.Score.Length; a++)
+            {
+                Highscore.Display[a] = Highscore.Score[a].Score1.ToString();
+                Highscore.Scale[a] = 0.75f;
+            }
+        }
         void Highscores_Nav()
         {
             Control = GamePad.GetState((PlayerIndex)Primary_Pad);

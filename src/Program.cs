@@ -3,6 +3,7 @@ namespace Homeless {
         static void Main(string[] args) {
             // The using block disposes the game once Run returns.
             using (Game1 game = new Game1()) {
+                game.Components.Add(new VirtualPad(game));
                 game.Run();
             }
         }

@@ -3,6 +3,6 @@ namespace Homeless {
     /// Game screens; the declared order fixes each member's underlying value.
     /// </summary>
     enum state {
-        Load, Title, Play, SDG, Splash, Highscores, Advisory
+        Load, Title, Play, MIROVIA, Splash, Highscores, Advisory
     }
 }
