@@ -1340,9 +1340,9 @@ namespace Homeless
                     Banner.Wait = 0;
                     Banner.Trans = false;
                     Banner.Timer++;
-                    // Banner.Timer wraps once it reaches image_t.Length - 1. With 4 transition
-                    // images, only indices 0 to 2 are ever drawn.
-                    if (Banner.Timer >= image_t.Length - 1) Banner.Timer = 0;
+                    // Banner.Timer wraps past the last transition image, so all 4 are drawn in
+                    // turn.
+                    if (Banner.Timer > image_t.Length - 1) Banner.Timer = 0;
                 }
             }
             else
@@ -1369,11 +1369,11 @@ namespace Homeless
             // t is 0 when only refreshing the text, as in Init_Level, and 1 for a normal gameplay
             // tick.
             Time -= t;
-            // Time counts frames at 60 per second, so dividing twice by 60 gives minutes. With
-            // Time_Max 6000 the value is 1.667 minutes, so minutes = 1 and seconds = (1.667 - 1) *
-            // 60 = 40, which shows "Time 1:40".
-            int minutes = (int)((Time / 60f) / 60f);
-            int seconds = (int)((((Time / 60f) / 60f) - minutes) * 60f);
+            // Time counts frames at 60 per second, so Time / 60 is the whole seconds left. With
+            // Time_Max 6000 that is 100 seconds, so minutes = 1 and seconds = 40, which shows
+            // "Time 1:40".
+            int minutes = Time / 60 / 60;
+            int seconds = Time / 60 % 60;
             // Pads seconds below ten with a zero, so 65 seconds left shows as "1:05" and not
             // "1:5".
             if (seconds < 10) Time_Display = "Time " + minutes + ":0" + seconds;
