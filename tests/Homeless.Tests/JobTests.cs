@@ -24,23 +24,24 @@ namespace Homeless.Tests
 
         error Error { get { return h.Get<error>("Error"); } }
 
-        static SignedInGamer LiveProfile()
+        /// <summary>
+        /// Presses a button with a LIVE profile signed in on pad one, and gives what the console
+        /// showed meanwhile.
+        /// </summary>
+        string PressSignedIn(Buttons button)
         {
             SignedInGamer gamer = new SignedInGamer { Gamertag = "Tester", IsSignedInToLive = true };
             gamer.Privileges.AllowPurchaseContent = true;
-            return gamer;
-        }
-
-        /// <summary>
-        /// Runs a step with the console captured and gives what was written.
-        /// </summary>
-        static string Console_Of(Action step)
-        {
             TextWriter old = Console.Out;
             StringWriter text = new StringWriter();
+            h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = gamer);
             Console.SetOut(text);
-            try { step(); }
-            finally { Console.SetOut(old); }
+            try { h.Press(button); }
+            finally
+            {
+                Console.SetOut(old);
+                h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = null);
+            }
             return text.ToString();
         }
 
@@ -147,15 +148,9 @@ namespace Homeless.Tests
             Assert.Equal(state.MIROVIA, h.State);
 
             h.Menu();
-            h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = LiveProfile());
-            try
-            {
-                string shown = Console_Of(() => h.Press(Buttons.X));
-                Assert.Contains("Marketplace", shown);
-                Assert.False(h.Do(() => Guide.IsVisible));
-                Assert.True(Guide.IsTrialMode);
-            }
-            finally { h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = null); }
+            Assert.Contains("Marketplace", PressSignedIn(Buttons.X));
+            Assert.False(h.Do(() => Guide.IsVisible));
+            Assert.True(Guide.IsTrialMode);
         }
 
         [Fact]
@@ -276,13 +271,8 @@ namespace Homeless.Tests
             Assert.True(h.Get<bool>("Start_Day"));
             Assert.False(h.Get<Cue>("VO_Main").IsPlaying);
 
-            h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = LiveProfile());
-            try
-            {
-                Assert.Contains("Marketplace", Console_Of(() => h.Press(Buttons.A)));
-                Assert.True(h.Get<bool>("Start_Day"));
-            }
-            finally { h.Do(() => Gamer.SignedInGamers[PlayerIndex.One] = null); }
+            Assert.Contains("Marketplace", PressSignedIn(Buttons.A));
+            Assert.True(h.Get<bool>("Start_Day"));
         }
 
         [Fact]
