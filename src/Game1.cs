@@ -381,6 +381,7 @@ namespace Homeless
             Money = 0;
             Update_Money_Display();
             Day = 0;
+            Man_Fade = 0;
             // Storage state is reset only on the "press start" screen, so a profile's selected
             // device survives a return to the menu.
             if (Press_Start)
@@ -1662,7 +1663,7 @@ namespace Homeless
                 {
                     try
                     {
-                        Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, MessageBoxIcon.Alert, null, null);
+                        Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, Error.Alert, null, null);
                         Error.Requested = false;
                     }catch { }
                 }
