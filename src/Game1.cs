@@ -1713,20 +1713,20 @@ namespace Homeless
                 // Blocks until the container opens, which is why the save waits for the SAVING bar
                 // to be on screen first.
                 asyncResult.AsyncWaitHandle.WaitOne();
-                StorageContainer container = Storage_Device.EndOpenContainer(asyncResult);
+                using StorageContainer container = Storage_Device.EndOpenContainer(asyncResult);
                 asyncResult.AsyncWaitHandle.Close();
                 string path = File_Name + ".sav";
                 // Any old file is deleted and a new one written, so the save holds exactly the
                 // current table.
                 if (container.FileExists(path)) container.DeleteFile(path);
-                Stream stream = container.CreateFile(path);
+                using Stream stream = container.CreateFile(path);
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 Save_Set();
                 serializer.Serialize(stream, savegamedata);
                 stream.Close();
                 container.Dispose();
             }
-            catch { }
+            catch { Error_Call((PlayerIndex)Primary_Pad, "Save Failed", "Your scores could not be saved to the Storage Device", new List<string> { "Ok" }, MessageBoxIcon.Warning); }
         }
         void LoadData()
         {
@@ -1756,6 +1756,7 @@ namespace Homeless
                     {
                         //create file
                         Stream stream2 = Storage_Container.CreateFile(path);
+                        stream2.Close();
                         Create_Set();
                         // A missing save is created empty, and a 30-step save is queued to write
                         // the cleared table to it.
@@ -1765,7 +1766,7 @@ namespace Homeless
                     }
                     else
                     {
-                        Stream stream = Storage_Container.OpenFile(path, FileMode.Open);
+                        using Stream stream = Storage_Container.OpenFile(path, FileMode.Open);
                         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                         savegamedata = (SaveGameData)serializer.Deserialize(stream);
                         Load_Set();
@@ -1777,6 +1778,7 @@ namespace Homeless
             }
             catch
             {
+                if (Storage_Container != null) Storage_Container.Dispose();
                 // The message depends on how far loading got. No container request means the
                 // selector failed. No container means the device went away while opening. Anything
                 // else is treated as a bad file.
