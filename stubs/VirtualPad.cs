@@ -24,6 +24,7 @@ namespace Homeless
         [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int deviceIndex);
         [DllImport(Sdl)] static extern void SDL_JoystickClose(IntPtr joystick);
         [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+        [DllImport(Sdl)] static extern void SDL_JoystickUpdate();
 
         // The Buttons in the order of the mapping's b0 to b14.
         static readonly Buttons[] Mapped = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.Back, Buttons.BigButton, Buttons.Start, Buttons.LeftStick, Buttons.RightStick, Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
@@ -64,11 +65,13 @@ namespace Homeless
         }
 
         /// <summary>
-        /// Presses or releases a button; GamePad sees it from the next frame.
+        /// Presses or releases a button; GamePad sees it from the next update, even one that a slow
+        /// frame runs without reading SDL's events.
         /// </summary>
         public void Set(Buttons button, bool down)
         {
             SDL_JoystickSetVirtualButton(joystick, Array.IndexOf(Mapped, button), (byte)(down ? 1 : 0));
+            SDL_JoystickUpdate();
         }
 
         public override void Update(GameTime gameTime)

@@ -25,6 +25,7 @@ namespace Homeless.Tests
         static GameHost instance;
         readonly ConcurrentQueue<Action> steps = new ConcurrentQueue<Action>();
         readonly HashSet<Cue> seen = new HashSet<Cue>();
+        readonly List<(long Update, Action Step)> timed = new List<(long, Action)>();
         readonly Thread thread;
         public new readonly Game1 Game;
         public readonly VirtualPad Pad;
@@ -77,6 +78,11 @@ namespace Homeless.Tests
             {
                 if (seen.Add(cue)) Cues.Add((cue.Name, Updates));
             }
+            foreach (var due in timed.Where(t => t.Update <= Updates).ToList())
+            {
+                timed.Remove(due);
+                due.Step();
+            }
             while (steps.TryDequeue(out Action step)) step();
         }
 
@@ -115,12 +121,18 @@ namespace Homeless.Tests
         }
 
         /// <summary>
-        /// Presses and releases a button of the stand-in pad, each held for a few updates.
+        /// Presses a button of the stand-in pad for three updates, then waits three more. The game
+        /// thread times the release, as this thread may come back several updates late.
         /// </summary>
         public void Press(Buttons button)
         {
-            Hold(button, true);
-            Hold(button, false);
+            Do(() =>
+            {
+                Pad.Set(button, true);
+                timed.Add((Updates + 3, () => Pad.Set(button, false)));
+            });
+            Assert.True(Until(() => timed.Count == 0, 60), "the button was not released");
+            Frames(3);
         }
 
         public void Hold(Buttons button, bool down)
