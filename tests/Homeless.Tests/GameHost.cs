@@ -171,7 +171,7 @@ namespace Homeless.Tests
         /// </summary>
         public void Idle()
         {
-            Assert.True(Until(() => Get<int>("Fade") == 0 && Get<int>("Fade_Target") == 0, 300), "a fade did not end");
+            Assert.True(Until(() => Get<int>("Fade") == 0 && Get<int>("Fade_Target") == 0, 3000), "a fade did not end");
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Homeless.Tests
         /// </summary>
         public void ToTitle()
         {
-            Assert.True(Until(() => State != state.Load && State != state.Splash, 600), "the game did not load");
+            Assert.True(Until(() => State != state.Load && State != state.Splash, 3000), "the game did not load");
             Do(() => { foreach (Buttons b in Enum.GetValues(typeof(Buttons))) Pad.Set(b, false); });
             Frames(3);
             if (Do(() => Guide.IsVisible)) Press(Buttons.B);

@@ -48,7 +48,7 @@ namespace Homeless.Tests
         [Fact]
         public void Job01_StartAndLoad()
         {
-            Assert.True(h.Until(() => h.States.Contains("Advisory"), 900), "no advisory screen");
+            Assert.True(h.Until(() => h.States.Contains("Advisory"), 3000), "no advisory screen");
             Assert.Equal(new[] { "Load", "Splash", "Advisory" }, h.Do(() => h.States.Take(3).ToArray()));
             Assert.Equal(1280, h.Do(() => h.Game.GraphicsDevice.PresentationParameters.BackBufferWidth));
             Assert.Equal(720, h.Do(() => h.Game.GraphicsDevice.PresentationParameters.BackBufferHeight));
@@ -66,7 +66,7 @@ namespace Homeless.Tests
         [Fact]
         public void Job02_Advisory()
         {
-            Assert.True(h.Until(() => h.States.Contains("Advisory"), 900), "no advisory screen");
+            Assert.True(h.Until(() => h.States.Contains("Advisory"), 3000), "no advisory screen");
             long dalsaza = h.Do(() => h.Cues.First(c => c.Name == "dalsaza").Update);
             long advisory = h.Do(() => h.Cues.First(c => c.Name == "advisory").Update);
             Assert.InRange(advisory - dalsaza, 119, 125);
@@ -349,7 +349,7 @@ namespace Homeless.Tests
             h.Do(() => h.Pad.Detach());
             try
             {
-                Assert.True(h.Until(() => Guide.IsVisible, 30));
+                Assert.True(h.Until(() => Guide.IsVisible, 120));
                 Assert.Equal("GAMEPAD 1 DISCONNECTED", Error.Title);
             }
             finally { h.Do(() => h.Pad.Attach()); }

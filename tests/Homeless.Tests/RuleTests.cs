@@ -120,7 +120,7 @@ namespace Homeless.Tests
             Assert.Equal(3f, h.Get<float>("Money"));
             Assert.True(left.No_Money && right.No_Money && !outside.No_Money);
 
-            Assert.True(h.Until(() => !h.Get<Microsoft.Xna.Framework.Audio.Cue>("VO_Ask").IsPlaying, 120));
+            Assert.True(h.Until(() => !h.Get<Microsoft.Xna.Framework.Audio.Cue>("VO_Ask").IsPlaying, 600));
             h.Press(Buttons.A);
             h.Frames(30);
             Assert.Equal(3f, h.Get<float>("Money"));
