@@ -83,7 +83,9 @@ namespace Homeless.Tests
                 timed.Remove(due);
                 due.Step();
             }
-            while (steps.TryDequeue(out Action step)) step();
+            // Only the steps queued before this update run now: one that a woken test thread queues
+            // meanwhile waits for the next update.
+            for (int count = steps.Count; count > 0 && steps.TryDequeue(out Action step); count--) step();
         }
 
         /// <summary>
