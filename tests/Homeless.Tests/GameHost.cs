@@ -25,7 +25,8 @@ namespace Homeless.Tests
         static GameHost instance;
         readonly ConcurrentQueue<Action> steps = new ConcurrentQueue<Action>();
         readonly HashSet<Cue> seen = new HashSet<Cue>();
-        readonly List<(long Update, Action Step)> timed = new List<(long, Action)>();
+        Buttons? held;
+        long releaseAt;
         readonly Thread thread;
         public new readonly Game1 Game;
         public readonly VirtualPad Pad;
@@ -78,10 +79,10 @@ namespace Homeless.Tests
             {
                 if (seen.Add(cue)) Cues.Add((cue.Name, Updates));
             }
-            foreach (var due in timed.Where(t => t.Update <= Updates).ToList())
+            if (held.HasValue && Updates >= releaseAt)
             {
-                timed.Remove(due);
-                due.Step();
+                Pad.Set(held.Value, false);
+                held = null;
             }
             // Only the steps queued before this update run now: one that a woken test thread queues
             // meanwhile waits for the next update.
@@ -131,15 +132,10 @@ namespace Homeless.Tests
             Do(() =>
             {
                 Pad.Set(button, true);
-                timed.Add((Updates + 3, () => Pad.Set(button, false)));
+                held = button;
+                releaseAt = Updates + 3;
             });
-            Assert.True(Until(() => timed.Count == 0, 60), "the button was not released");
-            Frames(3);
-        }
-
-        public void Hold(Buttons button, bool down)
-        {
-            Do(() => Pad.Set(button, down));
+            Assert.True(Until(() => held == null, 60), "the button was not released");
             Frames(3);
         }
 
