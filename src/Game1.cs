@@ -292,7 +292,7 @@ namespace Homeless
             FadeScreen();
             // The black overlay's opacity is Fade / Fade_Speed, so it goes from 0 up to fully
             // black at 15.
-            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0, 1, (float)Fade / (float)Fade_Speed));
+            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0) * MathHelper.Lerp(0, 1, (float)Fade / Fade_Speed));
             spriteBatch.End();
             base.Draw(gameTime);
         }
@@ -322,7 +322,6 @@ namespace Homeless
                 image_motel = Content.Load<Texture2D>("motel");
                 image_range = Content.Load<Texture2D>("range");
                 image_man = Content.Load<Texture2D>("man");
-                image_volume0 = Content.Load<Texture2D>("volume0");
                 image_volume0 = Content.Load<Texture2D>("volume0");
                 image_volume1 = Content.Load<Texture2D>("volume1");
                 image_video_title = Content.Load<Texture2D>("video_title");
@@ -705,7 +704,7 @@ namespace Homeless
             // division). That is a scale of 20 / 1280 = 0.015625, which assumes the cover art is
             // 1280 px wide.
             MIROVIA.Width = 1152 / image_covers.Length;
-            MIROVIA.Scale = (float)MIROVIA.Width / 1280;
+            MIROVIA.Scale = MIROVIA.Width / 1280;
         }
         void MIROVIA_Nav()
         {
@@ -842,9 +841,9 @@ namespace Homeless
                     // Covers are spaced Duration_Max px apart from the current one. Off-centre
                     // covers shrink from 0.25 by 0.0001 per pixel of distance, and during a slide
                     // the centre and incoming covers lerp to and from 0.3.
-                    if (a == MIROVIA.Image) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
-                    else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
-                    else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    if (a == MIROVIA.Image) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     else spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0);
                 }
                 else spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0);
@@ -859,7 +858,7 @@ namespace Homeless
                 // the other end.
                 if (temp < 0) temp = image_covers.Length - 1;
                 if (temp > image_covers.Length - 1) temp = 0;
-                spriteBatch.Draw(image_covers[temp], new Vector2(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[temp].Width / 2, image_covers[temp].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                spriteBatch.Draw(image_covers[temp], new Vector2(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[temp].Width / 2, image_covers[temp].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
             //Game Covers (Thumbs)
             for (int a = 0; a < image_covers.Length; a++)
@@ -1408,9 +1407,9 @@ namespace Homeless
         {
             // Uses the same cents-to-dollars padding as the goal and money texts, with a leading
             // "+" for the amount gained by the current ask.
-            float Temp = (float)Sub_Total / 10 - (int)(Sub_Total / 10);
+            float Temp = Sub_Total / 10 - (int)(Sub_Total / 10);
             Sub_Total_Display = "+ $" + (Sub_Total / 100);
-            if (Temp == 0 && (float)Sub_Total / 10 == (int)(Sub_Total / 10) && (float)Sub_Total / 100 == (int)(Sub_Total / 100)) Sub_Total_Display += ".00";
+            if (Temp == 0 && Sub_Total / 10 == (int)(Sub_Total / 10) && Sub_Total / 100 == (int)(Sub_Total / 100)) Sub_Total_Display += ".00";
             else if (Temp == 0) Sub_Total_Display += "0";
 
         }
