@@ -1672,14 +1672,13 @@ namespace Homeless
                     // BeginShowMessageBox has returned a handle.
                     if (Error.Result.IsCompleted)
                     {
-                        int? selectChosen = null;
                         // The follow-up is chosen by comparing the exact title text, so renaming
                         // any title passed to Error_Call changes its behaviour.
                         if (Error.Title == "WARNING")
                         {
                             // A null result means the box was dismissed without a choice, and play
                             // then continues.
-                            selectChosen = Guide.EndShowMessageBox(Error.Result);
+                            int? selectChosen = Guide.EndShowMessageBox(Error.Result);
                             if (selectChosen.HasValue)
                             {
                                 if (selectChosen.Value == 1)
@@ -1754,8 +1753,7 @@ namespace Homeless
                     if (!Storage_Container.FileExists(path))
                     {
                         //create file
-                        Stream stream2 = Storage_Container.CreateFile(path);
-                        stream2.Close();
+                        Storage_Container.CreateFile(path).Close();
                         Create_Set();
                         // A missing save is created empty, and a 30-step save is queued to write
                         // the cleared table to it.
