@@ -851,14 +851,14 @@ namespace Homeless
             if (MIROVIA.Move_Duration == 0) spriteBatch.Draw(image_covers[MIROVIA.Image], new Vector2(640, Y), null, Color.White, 0, new Vector2(image_covers[MIROVIA.Image].Width / 2, image_covers[MIROVIA.Image].Height / 2), 0.3f, SpriteEffects.None, 0);
             else
             {
-                int temp;
-                if (MIROVIA.Move_Speed < 0) temp = MIROVIA.Image + 1;
-                else temp = MIROVIA.Image - 1;
+                int Incoming;
+                if (MIROVIA.Move_Speed < 0) Incoming = MIROVIA.Image + 1;
+                else Incoming = MIROVIA.Image - 1;
                 // Wraps the incoming cover index so sliding past either end shows the cover from
                 // the other end.
-                if (temp < 0) temp = image_covers.Length - 1;
-                if (temp > image_covers.Length - 1) temp = 0;
-                spriteBatch.Draw(image_covers[temp], new Vector2(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[temp].Width / 2, image_covers[temp].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (temp * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                if (Incoming < 0) Incoming = image_covers.Length - 1;
+                if (Incoming > image_covers.Length - 1) Incoming = 0;
+                spriteBatch.Draw(image_covers[Incoming], new Vector2(640 + (Incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[Incoming].Width / 2, image_covers[Incoming].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + (Incoming * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
             //Game Covers (Thumbs)
             for (int a = 0; a < image_covers.Length; a++)
@@ -1364,11 +1364,11 @@ namespace Homeless
             if (Banner.Trans) spriteBatch.Draw(image_t[Banner.Timer], new Vector2(946, 164), null, Color.White, 0, new Vector2(image_t[Banner.Timer].Width / 2, image_t[Banner.Timer].Height / 2), 1, SpriteEffects.None, 0);
             else spriteBatch.Draw(image_bill[Banner.Num], new Vector2(946, 164), null, Color.White, 0, new Vector2(image_bill[Banner.Num].Width / 2, image_bill[Banner.Num].Height / 2), 1, SpriteEffects.None, 0);
         }
-        void Update_Time_Display(int t)
+        void Update_Time_Display(int ticks)
         {
-            // t is 0 when only refreshing the text, as in Init_Level, and 1 for a normal gameplay
-            // tick.
-            Time -= t;
+            // ticks is 0 when only refreshing the text, as in Init_Level, and 1 for a normal
+            // gameplay tick.
+            Time -= ticks;
             // Time counts frames at 60 per second, so Time / 60 is the whole seconds left. With
             // Time_Max 6000 that is 100 seconds, so minutes = 1 and seconds = 40, which shows
             // "Time 1:40".
@@ -1384,22 +1384,22 @@ namespace Homeless
         }
         void Update_Goal_Display()
         {
-            // Goal is held in cents. Temp is zero when the cent amount is a whole multiple of ten.
-            // For 500, Goal/100 is 5, so ".00" is appended to give "$5.00". For 1350, 13.5 is not
-            // whole, so one "0" is appended to give "$13.50".
-            float Temp = Goal / 10f - (int)(Goal / 10f);
+            // Goal is held in cents. decimalTest is zero when the cent amount is a whole multiple
+            // of ten. For 500, Goal/100 is 5, so ".00" is appended to give "$5.00". For 1350, 13.5
+            // is not whole, so one "0" is appended to give "$13.50".
+            float decimalTest = Goal / 10f - (int)(Goal / 10f);
             Goal_Display = "Goal $" + (Goal / 100);
-            if (Temp == 0 && Goal / 10f == (int)(Goal / 10f) && (Goal / 100f) == (int)(Goal / 100f)) Goal_Display += ".00";
-            else if (Temp == 0) Goal_Display += "0";
+            if (decimalTest == 0 && Goal / 10f == (int)(Goal / 10f) && (Goal / 100f) == (int)(Goal / 100f)) Goal_Display += ".00";
+            else if (decimalTest == 0) Goal_Display += "0";
         }
         void Update_Money_Display()
         {
             // Works like the goal text, with Money in cents. For 1230 it gives "$12.3" plus "0",
             // which is "$12.30". An amount such as 1234 is shown as it stands, "$12.34".
-            float Temp = Money / 10f - (int)(Money / 10f);
+            float decimalTest = Money / 10f - (int)(Money / 10f);
             Money_Display = "Money $" + (Money / 100);
-            if (Temp == 0 && Money / 10f == (int)(Money / 10f) && (Money / 100f) == (int)(Money / 100f)) Money_Display += ".00";
-            else if (Temp == 0) Money_Display += "0";
+            if (decimalTest == 0 && Money / 10f == (int)(Money / 10f) && (Money / 100f) == (int)(Money / 100f)) Money_Display += ".00";
+            else if (decimalTest == 0) Money_Display += "0";
             // Zero is forced to a fixed text so the result never depends on how 0/100 formats.
             if (Money == 0) Money_Display = "Money $0.00";
         }
@@ -1407,10 +1407,10 @@ namespace Homeless
         {
             // Uses the same cents-to-dollars padding as the goal and money texts, with a leading
             // "+" for the amount gained by the current ask.
-            float Temp = Sub_Total / 10 - (int)(Sub_Total / 10);
+            float decimalTest = Sub_Total / 10 - (int)(Sub_Total / 10);
             Sub_Total_Display = "+ $" + (Sub_Total / 100);
-            if (Temp == 0 && Sub_Total / 10 == (int)(Sub_Total / 10) && Sub_Total / 100 == (int)(Sub_Total / 100)) Sub_Total_Display += ".00";
-            else if (Temp == 0) Sub_Total_Display += "0";
+            if (decimalTest == 0 && Sub_Total / 10 == (int)(Sub_Total / 10) && Sub_Total / 100 == (int)(Sub_Total / 100)) Sub_Total_Display += ".00";
+            else if (decimalTest == 0) Sub_Total_Display += "0";
 
         }
         void Highscores_Init()
@@ -1505,7 +1505,7 @@ namespace Homeless
 
                             List<score> Sort = new List<score>();
                             for (int a = 0; a < Highscore.Score.Length; a++) Sort.Add(Highscore.Score[a]);
-                            Sort.Sort(c);
+                            Sort.Sort(Highest_First);
                             for (int a = 0; a < Highscore.Score.Length; a++) Highscore.Score[a] = Sort[a];
                         }
                         Highscore.Keyboard_Result = null;
@@ -1523,7 +1523,7 @@ namespace Homeless
         /// <summary>
         /// Compares s2 with s1, which sorts scores from high to low.
         /// </summary>
-        static Comparison<score> c = delegate(score s1, score s2)
+        static Comparison<score> Highest_First = delegate(score s1, score s2)
         {
             return s2.Score1.CompareTo(s1.Score1);
         };
@@ -1561,10 +1561,10 @@ namespace Homeless
             int X = 300;
             int Y_Span = 40;
             int Y = 360;
-            int Temp;
-            if (Guide.IsTrialMode) Temp = Menu_Items.Length;
-            else Temp = Menu_Items.Length - 1;
-            for (int a = 0; a < Temp; a++)
+            int Item_Count;
+            if (Guide.IsTrialMode) Item_Count = Menu_Items.Length;
+            else Item_Count = Menu_Items.Length - 1;
+            for (int a = 0; a < Item_Count; a++)
             {
                 if (Menu_Items[a] == "Music")
                 {
