@@ -67,7 +67,7 @@ namespace Homeless
         Texture2D[] image_person = new Texture2D[30];
         Texture2D[] image_special = new Texture2D[5];
         Texture2D[] image_bill = new Texture2D[62];
-        Texture2D[] image_t = new Texture2D[4];
+        Texture2D[] image_transition = new Texture2D[4];
         int Person_Wait;
         int Person_Wait_Max;
         int Person_Wait_A = 20;
@@ -113,7 +113,7 @@ namespace Homeless
         bool Got_Money;
         bool Win;
         bool Lose;
-        float Asks = 0.1f;
+        float Ask_Cost = 0.1f;
         Video video;
         int Motel_Wait;
         int Motel_Wait_Max;
@@ -347,7 +347,7 @@ namespace Homeless
                 for (int a = 0; a < image_person.Length; a++) image_person[a] = Content.Load<Texture2D>("people/" + (a + 1));
                 for (int a = 0; a < image_special.Length; a++) image_special[a] = Content.Load<Texture2D>("people/special" + (a + 1));
                 for (int a = 0; a < image_bill.Length; a++) image_bill[a] = Content.Load<Texture2D>("bills/" + (a + 1));
-                for (int a = 0; a < image_t.Length; a++) image_t[a] = Content.Load<Texture2D>("bills/t" + (a + 1));
+                for (int a = 0; a < image_transition.Length; a++) image_transition[a] = Content.Load<Texture2D>("bills/t" + (a + 1));
                 Init_Game();
                 FadeTo(state.Splash);
             }
@@ -995,7 +995,7 @@ namespace Homeless
                         if (Energy > 0 && !VO_Ask.IsPlaying && !Got_Money && Control.Buttons.A == ButtonState.Pressed && Old_Control.Buttons.A == ButtonState.Released)
                         {
                             //Hit Things
-                            Energy -= Asks;
+                            Energy -= Ask_Cost;
                             // Clamps at zero because Check_End_Round tests Energy == 0 exactly.
                             // Repeated subtraction of 0.1 would otherwise go slightly negative and
                             // never end the day by energy.
@@ -1339,10 +1339,10 @@ namespace Homeless
                 {
                     Banner.Wait = 0;
                     Banner.Trans = false;
-                    Banner.Timer++;
-                    // Banner.Timer wraps past the last transition image, so all 4 are drawn in
-                    // turn.
-                    if (Banner.Timer > image_t.Length - 1) Banner.Timer = 0;
+                    Banner.Trans_Num++;
+                    // Banner.Trans_Num wraps past the last transition image, so all 4 are drawn
+                    // in turn.
+                    if (Banner.Trans_Num > image_transition.Length - 1) Banner.Trans_Num = 0;
                 }
             }
             else
@@ -1361,7 +1361,7 @@ namespace Homeless
         }
         void Banner_Draw()
         {
-            if (Banner.Trans) spriteBatch.Draw(image_t[Banner.Timer], new Vector2(946, 164), null, Color.White, 0, new Vector2(image_t[Banner.Timer].Width / 2, image_t[Banner.Timer].Height / 2), 1, SpriteEffects.None, 0);
+            if (Banner.Trans) spriteBatch.Draw(image_transition[Banner.Trans_Num], new Vector2(946, 164), null, Color.White, 0, new Vector2(image_transition[Banner.Trans_Num].Width / 2, image_transition[Banner.Trans_Num].Height / 2), 1, SpriteEffects.None, 0);
             else spriteBatch.Draw(image_bill[Banner.Num], new Vector2(946, 164), null, Color.White, 0, new Vector2(image_bill[Banner.Num].Width / 2, image_bill[Banner.Num].Height / 2), 1, SpriteEffects.None, 0);
         }
         void Update_Time_Display(int ticks)

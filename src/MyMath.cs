@@ -43,7 +43,7 @@ namespace Homeless
         /// Returns a random point between a and b, for example (1,3) gives any value from 1 up to
         /// 3.
         /// </summary>
-        public static float Lerp(float a, float b) {
+        public static float GetRandomFloat(float a, float b) {
             return MathHelper.Lerp(a, b, (float)randomize.NextDouble());
         }
 

@@ -1,13 +1,14 @@
 namespace Homeless {
     class banner {
 
-        public bool Trans;      // Is the text transitioning?
-        public int Num;         // What number sentences is this?
+        public bool Trans;      // Is a transition image showing instead of a bill?
+        public int Num;         // Which bill is this?
         /// <summary>
-        /// Nothing here sets or advances these; the owning code must keep Timer against Wait.
+        /// Nothing here sets or advances these; the owning code must advance Trans_Num and Num as
+        /// Wait runs up.
         /// </summary>
-        public int Timer;       // How long has this particular sentence been up?
-        public int Wait;        // How long until the end?
+        public int Trans_Num;   // Which transition image is this?
+        public int Wait;        // How long has the current image been up?
 
     }
 }

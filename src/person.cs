@@ -72,10 +72,10 @@ namespace Homeless {
             if (MyMath.GetRandomInteger(0, 1) == 0) { // Go right.
                 // Both starts lie off a 1280-wide screen, so people walk in from the edge.
                 X = -40;  // Start at the left side offscreen..
-				Speed = MyMath.Lerp(1, 3);
+				Speed = MyMath.GetRandomFloat(1, 3);
             } else { // Go left
                 X = 1320; // Start at the right side offscreen..
-				Speed = MyMath.Lerp(-3, -1);
+				Speed = MyMath.GetRandomFloat(-3, -1);
 
                 // Only leftward walkers are flipped; the default leaves sprites facing right.
                 Flip = SpriteEffects.FlipHorizontally; // Flip backwards so she looks where she going.

@@ -74,7 +74,7 @@ namespace Homeless.Tests
                 for (int a = 0; a < 63 * 610; a++)
                 {
                     h.Call("Banner_Move");
-                    if (banner.Trans) transitions.Add(banner.Timer);
+                    if (banner.Trans) transitions.Add(banner.Trans_Num);
                     else bills.Add(banner.Num);
                 }
             });
