@@ -1721,8 +1721,6 @@ namespace Homeless
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 Save_Set();
                 serializer.Serialize(stream, savegamedata);
-                stream.Close();
-                container.Dispose();
             }
             catch { Error_Call((PlayerIndex)Primary_Pad, "Save Failed", "Your scores could not be saved to the Storage Device", new List<string> { "Ok" }, MessageBoxIcon.Warning); }
         }
